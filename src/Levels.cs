@@ -26,10 +26,12 @@ public class Levels : MonoBehaviour {
         // button is pressed.
         interstitial = new InterstitialAd(adUnitId_i);
         RequestInterstitial();
+        if (GameConstantsLocal.bannerView == null)
+        {
+            GameConstantsLocal.bannerView = new BannerView(adUnitId_b, AdSize.Banner, AdPosition.Bottom);
+        }
     }
     void Start () {
-        // GameConstantsLocal.bannerView must already exist when this scene starts, or this line
-        // throws.
         GameConstantsLocal.bannerView.Show();
         // An unset key reads as 0, so every category starts with level 1 unlocked.
         if (PlayerPrefs.GetInt("UnlockFruits") == 0)

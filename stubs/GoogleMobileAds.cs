@@ -21,6 +21,14 @@ namespace GoogleMobileAds.Api
     public class BannerView
     {
         public static int shown;
+        public BannerView(string adUnitId, AdSize adSize, AdPosition position) { }
         public void Show() { shown++; }
     }
+
+    public class AdSize
+    {
+        public static readonly AdSize Banner = new AdSize();
+    }
+
+    public enum AdPosition { Bottom }
 }

@@ -1,46 +1,193 @@
+using System.Linq;
+using GoogleMobileAds.Api;
 using UnityEngine;
-using UnityEngine.SceneManagement;
-using UnityEngine.UI;
+using UnityEngine.Advertisements;
 using Xunit;
 
 // One class, so that the tests, which share the engine's static state, run one after another.
 public class JobTests
 {
+    // A pair is compared after 1 s and the cards are free again 1 s later; frames round it up.
+    const float Reveal = 2.5f;
+
     public JobTests()
     {
         Time.timeScale = 1;
+        PlayerPrefs.DeleteAll();
+        GameConstantsLocal.showVideoAd = 0;
+        Host.Register();
+    }
+
+    static GameController Play(int mode, int levelId)
+    {
+        GameConstantsLocal.mode = mode;
+        GameConstantsLocal.levelId = levelId;
+        Host.Start(3);
+        return Host.game;
+    }
+
+    static bool Locked(int level)
+    {
+        return Host.level.transform.GetChild(level - 1).GetChild(1).gameObject.activeSelf;
+    }
+
+    static int Partner(GameController game, int card, bool same)
+    {
+        return Enumerable.Range(0, game.btns1.Count).First(i => i != card && game.btns1[i].interactable
+            && (game.gamePuzzles[i].name == game.gamePuzzles[card].name) == same);
     }
 
     [Theory]
-    [InlineData(0, 1)]
-    [InlineData(1, 2)]
-    [InlineData(2, 3)]
-    public void CategorySelectSetsModeAndLoadsLevelsAfterADelay(int choice, int mode)
+    [InlineData("fruits", 1)]
+    [InlineData("vegetables", 2)]
+    [InlineData("drinks", 3)]
+    public void CategorySelectSetsModeAndLoadsLevelsAfterADelay(string choice, int mode)
     {
-        Engine.Load(1);
-        GameObject o = new GameObject("SelectMode");
-        selectMode select = o.AddComponent<selectMode>();
-        select.playSound = o.AddComponent<AudioSource>();
-        Engine.Frame(0.05f);
-        new System.Action[] { select.OnButtonClickone, select.OnButtonClicktwo, select.OnButtonClickthree }[choice]();
+        Host.Start(1);
+        Host.Tap(choice);
         Engine.Frame(0.05f);
         Assert.Equal(mode, GameConstantsLocal.mode);
-        Assert.True(select.playSound.isPlaying);
+        Assert.True(Host.select.playSound.isPlaying);
         Assert.Equal(1, Engine.scene);
         Engine.Frame(0.06f);
         Assert.Equal(2, Engine.scene);
+        Host.Start(1);
+        Host.Tap("back");
+        Host.Run(0.2f);
+        Assert.Equal(0, Engine.scene);
     }
 
     [Fact]
-    public void CategorySelectBackLoadsMainMenu()
+    public void LevelSelectOpensLevelOneAndStartsTheChosenLevel()
     {
-        Engine.Load(1);
-        GameObject o = new GameObject("SelectMode");
-        selectMode select = o.AddComponent<selectMode>();
-        select.playSound = o.AddComponent<AudioSource>();
+        int requested = InterstitialAd.requested, shown = InterstitialAd.shown, banners = BannerView.shown;
+        GameConstantsLocal.mode = 1;
+        Host.Start(2);
+        Assert.Equal(requested + 1, InterstitialAd.requested);
+        Assert.Equal(banners + 1, BannerView.shown);
+        Assert.Equal(1, PlayerPrefs.GetInt("UnlockFruits"));
+        Assert.False(Locked(1));
+        Assert.True(Locked(2));
+        Host.Tap("4");
         Engine.Frame(0.05f);
-        select.OnClickBack();
-        Engine.Frame(0.11f);
+        Assert.Equal(3, GameConstantsLocal.levelId);
+        Assert.Equal(2, Engine.scene);
+        Engine.Frame(0.06f);
+        Assert.Equal(shown + 1, InterstitialAd.shown);
+        Assert.Equal(3, Engine.scene);
+    }
+
+    [Fact]
+    public void LevelSelectOpensAsManyLevelsAsTheCategoryUnlocked()
+    {
+        PlayerPrefs.SetInt("UnlockBeverages", 3);
+        GameConstantsLocal.mode = 3;
+        Host.Start(2);
+        Assert.Equal(new[] { false, false, false, true }, Enumerable.Range(1, 4).Select(Locked));
+        Host.Tap("back");
+        Host.Run(0.2f);
+        Assert.Equal(1, Engine.scene);
+    }
+
+    [Theory]
+    [InlineData(2, 0, "carrot", "3", 6)]
+    [InlineData(3, 8, "tea", "5", 8)]
+    public void BoardSetupDealsTheCategorysSpritesFaceDownInPairs(int mode, int levelId, string sprite, string misses, int rows)
+    {
+        GameController game = Play(mode, levelId);
+        Assert.Equal(14, game.puzzles.Length);
+        Assert.Contains(game.puzzles, p => p.name == sprite);
+        Assert.Equal(4 + 2 * levelId, game.btns1.Count);
+        Assert.Equal(misses, game.countText.text);
+        Assert.All(game.btns1, b => Assert.Same(Host.cardBack, b.image.sprite));
+        Assert.All(game.gamePuzzles.GroupBy(p => p.name), g => Assert.Equal(0, g.Count() % 2));
+        Assert.Equal(960f / rows, game.GetComponent<UnityEngine.UI.GridLayoutGroup>().cellSize.y);
+        Assert.Equal(levelId == 0, game.displaytext.gameObject.activeSelf);
+    }
+
+    [Theory]
+    [InlineData(0, 2)]
+    [InlineData(9, 4)]
+    public void MatchingEveryPairWinsTheLevel(int levelId, int result)
+    {
+        GameController game = Play(1, levelId);
+        int partner = Partner(game, 0, true), other = partner == 1 ? 2 : 1;
+        Host.Tap("0");
+        Host.Tap("0");
+        Assert.Same(game.gamePuzzles[0], game.btns1[0].image.sprite);
+        Host.Tap(partner.ToString());
+        Host.Tap(other.ToString());
+        Host.Run(Reveal);
+        Assert.False(game.btns1[0].interactable || game.btns1[partner].interactable);
+        Assert.Equal(0, game.btns1[partner].image.color.a);
+        Assert.True(game.match.isPlaying);
+        Assert.Same(Host.cardBack, game.btns1[other].image.sprite);
+        while (Engine.scene == 3)
+        {
+            int card = game.btns1.FindIndex(b => b.interactable);
+            Host.Tap(card.ToString());
+            Host.Tap(Partner(game, card, true).ToString());
+            Host.Run(Reveal);
+        }
+        Assert.Equal(4, Engine.scene);
+        Assert.Equal(result, GameConstantsLocal.game);
+    }
+
+    [Fact]
+    public void MissesCountDownToALossAndEveryThirdLossShowsAVideo()
+    {
+        int videos = Advertisement.shown;
+        for (int loss = 1; loss <= 3; loss++)
+        {
+            GameController game = Play(1, 5);
+            int other = Partner(game, 0, false);
+            for (int miss = 1; miss <= 4; miss++)
+            {
+                Assert.Equal((5 - miss).ToString(), game.countText.text);
+                Assert.Same(Host.cardBack, game.btns1[other].image.sprite);
+                Host.Tap("0");
+                Host.Tap(other.ToString());
+                Host.Run(Reveal);
+            }
+            Assert.True(game.notMatcch.isPlaying);
+            Assert.Equal(4, Engine.scene);
+            Assert.Equal(1, GameConstantsLocal.game);
+            Assert.Equal(videos + (loss == 3 ? 1 : 0), Advertisement.shown);
+        }
+        Assert.Equal(0, GameConstantsLocal.showVideoAd);
+    }
+
+    [Fact]
+    public void PauseStallsTheGameAndTheMenuResumesRestartsOrLeaves()
+    {
+        GameController game = Play(1, 2);
+        Host.Tap("0");
+        Host.Tap("1");
+        Host.Tap("pause");
+        Assert.Equal(0, Time.timeScale);
+        Assert.True(game.pausePanel.activeSelf);
+        Assert.False(game.gamePlay.isPlaying);
+        float left = Host.timer.timer;
+        Host.Run(5);
+        Assert.Equal(left, Host.timer.timer);
+        Assert.True(game.btns1[1].interactable && game.btns1[1].image.sprite != Host.cardBack);
+        Host.Tap("resume");
+        Assert.Equal(1, Time.timeScale);
+        Assert.False(game.pausePanel.activeSelf);
+        Assert.True(game.gamePlay.isPlaying);
+        int interstitials = InterstitialAd.shown;
+        Host.Tap("pause");
+        Host.Tap("restart");
+        Assert.Equal(interstitials + 1, InterstitialAd.shown);
+        Host.Run(0.2f);
+        Assert.NotSame(game, Host.game);
+        Assert.Equal(3, Engine.scene);
+        int videos = Advertisement.shown;
+        Host.Tap("pause");
+        Host.Tap("menu");
+        Assert.Equal(1, Time.timeScale);
+        Host.Run(0.2f);
+        Assert.Equal(videos + 1, Advertisement.shown);
         Assert.Equal(0, Engine.scene);
     }
 }
