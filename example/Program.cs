@@ -20,6 +20,7 @@ public static class Host
     public static GameController game;
     public static Timer timer;
     public static Sprite cardBack;
+    public static MonoBehaviour[] samples;
     static int[] adsSeen = new int[3];
 
     public static void Register()
@@ -27,6 +28,7 @@ public static class Host
         Engine.scenes[1] = CategorySelect;
         Engine.scenes[2] = LevelSelect;
         Engine.scenes[3] = Game;
+        Engine.scenes[5] = Samples;
     }
 
     // Loads a scene and runs its first frame.
@@ -44,6 +46,11 @@ public static class Host
     // Taps the screen's button or the active panel's card of that name; false if there is none.
     public static bool Tap(string name)
     {
+        if (GUILayout.drawn.Contains("[" + name + "]"))
+        {
+            GUILayout.click = name;
+            return true;
+        }
         Button button;
         if (!buttons.TryGetValue(name, out button))
         {
@@ -135,6 +142,14 @@ public static class Host
         timer.timeImage = Inactive("TimeImage", timer.transform);
     }
 
+    // The tween samples' scene, started with the argument "samples".
+    static void Samples()
+    {
+        buttons.Clear();
+        samples = new MonoBehaviour[] { new GameObject("MoveSample").AddComponent<MoveSample>(), new GameObject("RotateSample").AddComponent<RotateSample>(),
+            new GameObject("ScaleAnimation").AddComponent<ScaleAnimation>(), new GameObject("SampleInfo").AddComponent<SampleInfo>() };
+    }
+
     public static string Screen()
     {
         string screen;
@@ -165,6 +180,12 @@ public static class Host
                 int result = GameConstantsLocal.game;
                 screen = "result: game " + result + " (" + (result > 0 && result < 5 ? meaning[result] : "?") + ")";
                 break;
+            case 5:
+                screen = string.Join("\n", samples.Select(b => b.gameObject.name + ": position " + b.transform.localPosition
+                    + " rotation " + b.transform.localEulerAngles + " scale " + b.transform.localScale).Concat(GUILayout.drawn));
+                if (Application.openedURL != null) screen += "\nopened " + Application.openedURL;
+                Application.openedURL = null;
+                break;
             default:
                 screen = "scene " + Engine.scene;
                 break;
@@ -182,7 +203,7 @@ public static class Host
     public static void Main(string[] args)
     {
         Register();
-        Start(1);
+        Start(args.Length > 0 && args[0] == "samples" ? 5 : 1);
         Run(0.2f);
         Console.WriteLine(Screen());
         string line;

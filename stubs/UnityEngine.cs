@@ -3,6 +3,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -15,6 +16,18 @@ namespace UnityEngine
     {
         public float x, y;
         public Vector2(float x, float y) { this.x = x; this.y = y; }
+    }
+
+    public struct Vector3
+    {
+        public float x, y, z;
+        public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
+        public float this[int index]
+        {
+            get { return index == 0 ? x : index == 1 ? y : z; }
+            set { if (index == 0) x = value; else if (index == 1) y = value; else z = value; }
+        }
+        public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "({0:F2}, {1:F2}, {2:F2})", x, y, z); }
     }
 
     public struct Color
@@ -42,6 +55,7 @@ namespace UnityEngine
 
     public class Transform : Component
     {
+        public Vector3 localPosition, localEulerAngles, localScale = new Vector3(1, 1, 1);
         internal Transform parent;
         internal readonly List<Transform> children = new List<Transform>();
         public Transform GetChild(int index) { return children[index]; }

@@ -31,6 +31,11 @@ public class JobTests
         return Host.level.transform.GetChild(level - 1).GetChild(1).gameObject.activeSelf;
     }
 
+    static void Near(float expected, float actual)
+    {
+        Assert.InRange(actual, expected - 0.05f, expected + 0.05f);
+    }
+
     static int Partner(GameController game, int card, bool same)
     {
         return Enumerable.Range(0, game.btns1.Count).First(i => i != card && game.btns1[i].interactable
@@ -103,6 +108,9 @@ public class JobTests
         Assert.All(game.gamePuzzles.GroupBy(p => p.name), g => Assert.Equal(0, g.Count() % 2));
         Assert.Equal(960f / rows, game.GetComponent<UnityEngine.UI.GridLayoutGroup>().cellSize.y);
         Assert.Equal(levelId == 0, game.displaytext.gameObject.activeSelf);
+        Host.Run(1);
+        Assert.Equal(levelId == 0 ? 1.1 : 1, game.btns1[1].transform.localScale.x, 3);
+        Assert.Equal(1, game.btns1[2].transform.localScale.x);
     }
 
     [Theory]
@@ -189,5 +197,33 @@ public class JobTests
         Host.Run(0.2f);
         Assert.Equal(videos + 1, Advertisement.shown);
         Assert.Equal(0, Engine.scene);
+    }
+
+    [Fact]
+    public void TweenSamplesReachTheirAmountsAfterTheirDelaysAndComeBack()
+    {
+        Host.Start(5);
+        Transform move = Host.samples[0].transform, rotate = Host.samples[1].transform, scale = Host.samples[2].transform;
+        Host.Run(0.05f);
+        Assert.Equal(0, move.localPosition.x);
+        Host.Run(0.3f);
+        Assert.Equal(0, rotate.localEulerAngles.x);
+        Host.Run(0.65f);
+        Near(2, scale.localScale.x);
+        Near(2, scale.localScale.y);
+        Host.Run(0.1f);
+        Near(2, move.localPosition.x);
+        Host.Run(0.3f);
+        Near(90, rotate.localEulerAngles.x);
+        Host.Run(0.6f);
+        Near(1, scale.localScale.x);
+        Host.Run(0.1f);
+        Near(0, move.localPosition.x);
+        Host.Run(0.3f);
+        Near(0, rotate.localEulerAngles.x);
+        Assert.Equal(1, scale.localScale.z);
+        Assert.True(Host.Tap("http://itween.pixelplacement.com"));
+        Engine.Frame(Host.Step);
+        Assert.Equal("http://itween.pixelplacement.com", Application.openedURL);
     }
 }
