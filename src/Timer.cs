@@ -60,9 +60,7 @@ public class Timer : MonoBehaviour {
 	void Update ()
 	{
 		timer -= Time.deltaTime;
-		// The "00:00" format shows whole seconds as four digits, so 75.4 reads as 00:75 rather
-		// than minutes and seconds.
-		timeText.text = timer.ToString ("00:00");
+		timeText.text = ((int)timer / 60).ToString ("00") + ":" + ((int)timer % 60).ToString ("00");
 		
 		if (timer <= 0 ) {
             timeImage.gameObject.SetActive(true);

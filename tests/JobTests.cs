@@ -226,4 +226,26 @@ public class JobTests
         Engine.Frame(Host.Step);
         Assert.Equal("http://itween.pixelplacement.com", Application.openedURL);
     }
+
+    [Fact]
+    public void TimerCountsDownInMinutesAndSecondsStallsWhilePausedAndEndsTheGameAtZero()
+    {
+        Play(1, 0);
+        Assert.Equal(20 - Host.Step, Host.timer.timer);
+        Play(1, 9);
+        Assert.Equal("01:49", Host.timer.timeText.text);
+        Host.Tap("pause");
+        Host.Run(5);
+        Assert.Equal("01:49", Host.timer.timeText.text);
+        Host.Tap("resume");
+        Host.Run(35);
+        Assert.Equal("01:14", Host.timer.timeText.text);
+        Host.Run(74);
+        Assert.Equal(3, Engine.scene);
+        Assert.False(Host.timer.timeImage.activeSelf);
+        Host.Run(1);
+        Assert.True(Host.timer.timeImage.activeSelf);
+        Assert.Equal(3, GameConstantsLocal.game);
+        Assert.Equal(4, Engine.scene);
+    }
 }
