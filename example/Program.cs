@@ -15,7 +15,6 @@ public static class Host
     public const float Step = 0.05f;
     public static readonly Dictionary<string, Button> buttons = new Dictionary<string, Button>();
     public static selectMode select;
-    public static Levels levels;
     public static GameObject level;
     public static GameController game;
     public static Timer timer;
@@ -89,7 +88,7 @@ public static class Host
     static void LevelSelect()
     {
         buttons.Clear();
-        levels = new GameObject("Levels").AddComponent<Levels>();
+        Levels levels = new GameObject("Levels").AddComponent<Levels>();
         levels.sound = levels.gameObject.AddComponent<AudioSource>();
         levels.Level = level = new GameObject("Level");
         Action[] clicks = { levels.onClickOne, levels.onClickTwo, levels.onClickThree, levels.onClickfour, levels.onClickfive,
