@@ -167,8 +167,8 @@ public static class Host
                     + "; locked " + string.Join(" ", all.Where(n => !open(n))) + "; back";
                 break;
             case 3:
-                IEnumerable<string> cards = GameObject.FindGameObjectsWithTag("PuzzleButton").Select(o => o.GetComponent<Button>())
-                    .Select(b => b.gameObject.name + ":" + (!b.interactable ? "matched" : b.image.sprite == cardBack ? "down" : b.image.sprite.name));
+                IEnumerable<string> cards = game.btns1.Select(b => b.gameObject.name + ":"
+                    + (!b.interactable ? "matched" : b.image.sprite == cardBack ? "down" : b.image.sprite.name));
                 screen = "level " + (GameConstantsLocal.levelId + 1) + "  misses left " + game.countText.text + "  time " + timer.timeText.text
                     + (game.displaytext.gameObject.activeSelf ? "  hint: " + game.displaytext.text : "")
                     + (game.pausePanel.activeSelf ? "  PAUSED: resume, restart, menu" : "  pause")

@@ -159,6 +159,9 @@ public class GameController : MonoBehaviour
     void GetButtons()
     {
         GameObject[] objects = GameObject.FindGameObjectsWithTag("PuzzleButton");
+        // The tagged objects come in no set order, so they are sorted by the numeric names that
+        // PickAPuzzle uses as indexes.
+        System.Array.Sort(objects, (a, b) => int.Parse(a.name).CompareTo(int.Parse(b.name)));
         gameGuesses = gamePuzzles.Count / 2;
 
         for (int i = 0; i < objects.Length; i++)
@@ -424,6 +427,11 @@ public class GameController : MonoBehaviour
     {
         AdRequest request = new AdRequest.Builder().Build();
         interstitial.LoadAd(request);
+    }
+
+    void OnDestroy()
+    {
+        interstitial.Destroy();
     }
 
     #region AcitveAD

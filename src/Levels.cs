@@ -177,4 +177,9 @@ public class Levels : MonoBehaviour {
         AdRequest request = new AdRequest.Builder().Build();
         interstitial.LoadAd(request);
     }
+
+    void OnDestroy()
+    {
+        interstitial.Destroy();
+    }
 }

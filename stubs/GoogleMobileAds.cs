@@ -16,6 +16,7 @@ namespace GoogleMobileAds.Api
         public InterstitialAd(string adUnitId) { }
         public void LoadAd(AdRequest request) { requested++; }
         public void Show() { shown++; }
+        public void Destroy() { }
     }
 
     public class BannerView

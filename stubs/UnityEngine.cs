@@ -88,7 +88,8 @@ namespace UnityEngine
         public void SetActive(bool value) { active = value; }
         public T AddComponent<T>() where T : Component, new() { T c = new T { gameObject = this }; components.Add(c); return c; }
         public T GetComponent<T>() where T : Component { return components.OfType<T>().FirstOrDefault(); }
-        public static GameObject[] FindGameObjectsWithTag(string tag) { return Engine.objects.Where(o => o.tag == tag && o.activeInHierarchy).ToArray(); }
+        // Unity sets no order; this one gives the newest object first.
+        public static GameObject[] FindGameObjectsWithTag(string tag) { return Engine.objects.Where(o => o.tag == tag && o.activeInHierarchy).Reverse().ToArray(); }
     }
 
     public class MonoBehaviour : Component
@@ -147,6 +148,7 @@ namespace UnityEngine
         {
             scene = index;
             next = -1;
+            foreach (MonoBehaviour b in objects.SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList()) if (b.awoken) b.Call("OnDestroy");
             objects.Clear();
             Action build;
             if (scenes.TryGetValue(index, out build)) build();
