@@ -53,11 +53,17 @@ public static class Host
         Button button;
         if (!buttons.TryGetValue(name, out button))
         {
-            button = GameObject.FindGameObjectsWithTag("PuzzleButton").Where(o => o.name == name).Select(o => o.GetComponent<Button>()).FirstOrDefault();
+            button = Card(name);
         }
         if (button == null) return false;
         Engine.Tap(button);
         return true;
+    }
+
+    // The active panel's card of that name, or null.
+    public static Button Card(string name)
+    {
+        return GameObject.FindGameObjectsWithTag("PuzzleButton").Where(o => o.name == name).Select(o => o.GetComponent<Button>()).FirstOrDefault();
     }
 
     static Button AddButton(string name, Transform parent, Action onClick)

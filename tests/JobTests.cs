@@ -122,8 +122,7 @@ public class JobTests
         int partner = Partner(game, 0, true), other = partner == 1 ? 2 : 1;
         Host.Tap("0");
         Host.Tap("0");
-        Assert.Same(game.gamePuzzles[0],
-            GameObject.FindGameObjectsWithTag("PuzzleButton").Single(o => o.name == "0").GetComponent<UnityEngine.UI.Button>().image.sprite);
+        Assert.Same(game.gamePuzzles[0], Host.Card("0").image.sprite);
         Host.Tap(partner.ToString());
         Host.Tap(other.ToString());
         Host.Run(Reveal);
