@@ -39,7 +39,7 @@ public class GameController : MonoBehaviour
 
     public List<Sprite> gamePuzzles = new List<Sprite>();
     public List<Button> btns1 = new List<Button>();
-    int x = 1, y, z;
+    int missNumber = 1, allowedMisses, missesLeft;
 
     void Awake()
     {
@@ -67,63 +67,63 @@ public class GameController : MonoBehaviour
     {
         if (GameConstantsLocal.levelId == 0)
         {
-            y = 3; z = 3;
-            countText.text = y.ToString();
+            allowedMisses = 3; missesLeft = 3;
+            countText.text = allowedMisses.ToString();
             levelOne.SetActive(true);
             displaytext.gameObject.SetActive(true);
         }
         else if (GameConstantsLocal.levelId == 1)
         {
-            y = 3; z = 3;
-            countText.text = y.ToString();
+            allowedMisses = 3; missesLeft = 3;
+            countText.text = allowedMisses.ToString();
             leveltwo.SetActive(true);
         }
         else if (GameConstantsLocal.levelId == 2)
         {
-            y = 3; z = 3;
-            countText.text = y.ToString();
+            allowedMisses = 3; missesLeft = 3;
+            countText.text = allowedMisses.ToString();
             levelthree.SetActive(true);
         }
         else if (GameConstantsLocal.levelId == 3)
         {
-            y = 3; z = 3;
-            countText.text = y.ToString();
+            allowedMisses = 3; missesLeft = 3;
+            countText.text = allowedMisses.ToString();
             levelfour.SetActive(true);
         }
         else if (GameConstantsLocal.levelId == 4)
         {
-            y = 3; z = 3;
-            countText.text = y.ToString();
+            allowedMisses = 3; missesLeft = 3;
+            countText.text = allowedMisses.ToString();
             levelfive.SetActive(true);
         }
         else if (GameConstantsLocal.levelId == 5)
         {
-            y = 4; z = 4;
-            countText.text = y.ToString();
+            allowedMisses = 4; missesLeft = 4;
+            countText.text = allowedMisses.ToString();
             levelsix.SetActive(true);
         }
         else if (GameConstantsLocal.levelId == 6)
         {
-            y = 4; z = 4;
-            countText.text = y.ToString();
+            allowedMisses = 4; missesLeft = 4;
+            countText.text = allowedMisses.ToString();
             levelseven.SetActive(true);
         }
         else if (GameConstantsLocal.levelId == 7)
         {
-            y = 4; z = 4;
-            countText.text = y.ToString();
+            allowedMisses = 4; missesLeft = 4;
+            countText.text = allowedMisses.ToString();
             leveleight.SetActive(true);
         }
         else if (GameConstantsLocal.levelId == 8)
         {
-            y = 5; z = 5;
-            countText.text = y.ToString();
+            allowedMisses = 5; missesLeft = 5;
+            countText.text = allowedMisses.ToString();
             levelnine.SetActive(true);
         }
         else if (GameConstantsLocal.levelId == 9)
         {
-            y = 5; z = 5;
-            countText.text = y.ToString();
+            allowedMisses = 5; missesLeft = 5;
+            countText.text = allowedMisses.ToString();
             levelten.SetActive(true);
         }
 
@@ -282,9 +282,9 @@ public class GameController : MonoBehaviour
         }
         else
         {
-            // x starts at 1 and rises with each miss, so with y = 3 the game ends on the third
-            // miss, while z shows the misses left.
-            if (x >= y)
+            // missNumber starts at 1 and rises with each miss, so with allowedMisses = 3 the game
+            // ends on the third miss.
+            if (missNumber >= allowedMisses)
             {
                 // showVideoAd counts lost games and shows a video on every third one. If no ad is
                 // ready, it stays at 2 and the game tries again on the next loss.
@@ -310,8 +310,8 @@ public class GameController : MonoBehaviour
             else
             {
                 yield return new WaitForSeconds(.5f);
-                x++;
-                z--;
+                missNumber++;
+                missesLeft--;
                 notMatcch.Play();
                 btns1[firstGuessIndex].image.sprite = bgImage;
                 btns1[secondGuessIndex].image.sprite = bgImage;
@@ -347,8 +347,8 @@ public class GameController : MonoBehaviour
 
     void SetCountText()
     {
-        // z holds the misses left, so the counter falls by one with each miss.
-        countText.text = z.ToString();
+        // The counter falls by one with each miss.
+        countText.text = missesLeft.ToString();
     }
 
 
