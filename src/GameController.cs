@@ -136,23 +136,23 @@ public class GameController : MonoBehaviour
         gameGuesses = gamePuzzles.Count / 2;
         if (GameConstantsLocal.levelId == 0 || GameConstantsLocal.levelId == 1 || GameConstantsLocal.levelId == 2 || GameConstantsLocal.levelId == 3)
         {
-            RectTransform ThridPanel = GetComponent<RectTransform>();
+            RectTransform ThirdPanel = GetComponent<RectTransform>();
             GridLayoutGroup Grid = GetComponent<GridLayoutGroup>();
             // The cell size is a fraction of this panel's rect, so the grid scales with the
             // screen; the last two levels use eight rows.
-            Grid.cellSize = new Vector2(ThridPanel.rect.width / 6, ThridPanel.rect.height / 6);
+            Grid.cellSize = new Vector2(ThirdPanel.rect.width / 6, ThirdPanel.rect.height / 6);
         }
         else if (GameConstantsLocal.levelId == 4 || GameConstantsLocal.levelId == 5 || GameConstantsLocal.levelId == 6 || GameConstantsLocal.levelId == 7)
         {
-            RectTransform ThridPanel = GetComponent<RectTransform>();
+            RectTransform ThirdPanel = GetComponent<RectTransform>();
             GridLayoutGroup Grid = GetComponent<GridLayoutGroup>();
-            Grid.cellSize = new Vector2(ThridPanel.rect.width / 6, ThridPanel.rect.height / 6);
+            Grid.cellSize = new Vector2(ThirdPanel.rect.width / 6, ThirdPanel.rect.height / 6);
         }
         else if (GameConstantsLocal.levelId == 8 || GameConstantsLocal.levelId == 9)
         {
-            RectTransform ThridPanel = GetComponent<RectTransform>();
+            RectTransform ThirdPanel = GetComponent<RectTransform>();
             GridLayoutGroup Grid = GetComponent<GridLayoutGroup>();
-            Grid.cellSize = new Vector2(ThridPanel.rect.width / 6, ThridPanel.rect.height / 8);
+            Grid.cellSize = new Vector2(ThirdPanel.rect.width / 6, ThirdPanel.rect.height / 8);
         }
     }
 
