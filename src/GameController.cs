@@ -184,11 +184,10 @@ public class GameController : MonoBehaviour
 
     void AddGamePuzzles()
     {
-        int looper = 0;
-        int goer = 0;
+        int puzzleIndex = 0;
+        int added = 0;
         bool even = true;
-        int theMajic = btns1.Count;
-        while (goer < theMajic)
+        while (added < btns1.Count)
         {
             if (even == true)
             {
@@ -196,7 +195,7 @@ public class GameController : MonoBehaviour
                 // and puzzles must hold at least 14 sprites. The pick only changes on even steps,
                 // so each sprite is added twice in a row and forms a pair. An odd button count
                 // leaves the last card without a partner.
-                looper = Random.Range(0, 14);
+                puzzleIndex = Random.Range(0, 14);
                 even = false;
             }
             else
@@ -204,8 +203,8 @@ public class GameController : MonoBehaviour
                 even = true;
             }
 
-            gamePuzzles.Add(puzzles[looper]);
-            goer++;
+            gamePuzzles.Add(puzzles[puzzleIndex]);
+            added++;
         }
     }
 
