@@ -390,7 +390,7 @@ public class GameController : MonoBehaviour
         // scaled time.
         Time.timeScale = 1;
         gamePlay.Play();
-        StartCoroutine(Buttonrestrart());
+        StartCoroutine(ButtonRestart());
         pausePanel.gameObject.SetActive(false);
     }
     public void OnClickMainMenu()
@@ -410,7 +410,7 @@ public class GameController : MonoBehaviour
         SceneManager.LoadScene(0);
     }
 
-    IEnumerator Buttonrestrart()
+    IEnumerator ButtonRestart()
     {
         yield return new WaitForSeconds(.1f);
 
@@ -433,7 +433,7 @@ public class GameController : MonoBehaviour
         interstitial.Destroy();
     }
 
-    #region AcitveAD
+    #region ActiveAD
     private string adUnitId_b = "YOUR_BANNER_AD_UNIT_ID";// Ad unit ID
 
 
