@@ -81,75 +81,75 @@ public class Levels : MonoBehaviour {
         sound.Play();
         // levelId is zero-based, so button one is level 0; Timer reads it to set the countdown.
         GameConstantsLocal.levelId = 0;
-        StartCoroutine(Buttonone());
+        StartCoroutine(ButtonPlay());
     }
     public void onClickTwo()
     {
         sound.Play();
         GameConstantsLocal.levelId = 1;
-        StartCoroutine(Buttonone());
+        StartCoroutine(ButtonPlay());
     }
     public void onClickThree()
     {
         sound.Play();
         GameConstantsLocal.levelId = 2;
-        StartCoroutine(Buttonone());
+        StartCoroutine(ButtonPlay());
     }
     public void onClickfour()
     {
         sound.Play();
         GameConstantsLocal.levelId = 3;
-        StartCoroutine(Buttonone());
+        StartCoroutine(ButtonPlay());
     }
     public void onClickfive()
     {
         sound.Play();
         GameConstantsLocal.levelId = 4;
-        StartCoroutine(Buttonone());
+        StartCoroutine(ButtonPlay());
     }
     public void onClicksix()
     {
         sound.Play();
         GameConstantsLocal.levelId = 5;
-        StartCoroutine(Buttonone());
+        StartCoroutine(ButtonPlay());
     }
     public void onClickseven()
     {
         sound.Play();
         GameConstantsLocal.levelId = 6;
-        StartCoroutine(Buttonone());
+        StartCoroutine(ButtonPlay());
     }
     public void onClickeight()
     {
         sound.Play();
         GameConstantsLocal.levelId = 7;
-        StartCoroutine(Buttonone());
+        StartCoroutine(ButtonPlay());
     }
     
     public void onClicknine()
     {
         sound.Play();
         GameConstantsLocal.levelId = 8;
-        StartCoroutine(Buttonone());
+        StartCoroutine(ButtonPlay());
     }
 
     public void onClickten()
     {
         sound.Play();
         GameConstantsLocal.levelId = 9;
-        StartCoroutine(Buttonone());
+        StartCoroutine(ButtonPlay());
     }
 
     public void OnClickBack()
     {
         sound.Play();
-        StartCoroutine(Buttontwo());
+        StartCoroutine(ButtonBack());
     }
 
     /// <summary>
     /// The 0.1 second wait lets the click sound start before the scene changes.
     /// </summary>
-    IEnumerator Buttonone()
+    IEnumerator ButtonPlay()
     {
         yield return new WaitForSeconds(0.1f);
         // Show is called whether or not the ad has finished loading.
@@ -158,7 +158,7 @@ public class Levels : MonoBehaviour {
         SceneManager.LoadScene(3);
         
     }
-    IEnumerator Buttontwo()
+    IEnumerator ButtonBack()
     {
         yield return new WaitForSeconds(0.1f);
         // Scene 1 is the category select screen.

@@ -24,21 +24,21 @@ public class selectMode : MonoBehaviour {
         playSound.Play();
         // Mode 1 is fruits, 2 vegetables and 3 beverages, matching the Unlock keys read in Levels.
         GameConstantsLocal.mode = 1;
-        StartCoroutine(Buttonone());
+        StartCoroutine(ButtonLevels());
     }
 
     public void OnButtonClicktwo()
     {
         playSound.Play();
         GameConstantsLocal.mode = 2;
-        StartCoroutine(Buttonone());
+        StartCoroutine(ButtonLevels());
     }
 
     public void OnButtonClickthree()
     {
         playSound.Play();
         GameConstantsLocal.mode = 3;
-        StartCoroutine(Buttonone());
+        StartCoroutine(ButtonLevels());
     }
 
     public void OnClickBack()
@@ -49,7 +49,7 @@ public class selectMode : MonoBehaviour {
     /// <summary>
     /// The short wait lets the click sound start before scene 2, the level screen, loads.
     /// </summary>
-    IEnumerator Buttonone()
+    IEnumerator ButtonLevels()
     {
         yield return new WaitForSeconds(0.1f);
         SceneManager.LoadScene(2);
